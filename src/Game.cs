@@ -8,6 +8,7 @@ using SdlDotNet.Graphics.Sprites;
 using SdlDotNet.Audio;
 using SdlDotNet.Input;
 using System.Drawing;
+using Font = SdlDotNet.Graphics.Font;
 using System.Threading;
 
 namespace WOWReborn

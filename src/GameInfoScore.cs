@@ -94,8 +94,8 @@ namespace WOWReborn
 				// Text colours cycle through the three theme colours: border, border2, door,
 				// border, and so on.
 				sc.Add(new TextSprite(s[i], font, colors[i % 3], false, new Point(38, posY + 20)));
-				// worlukDead is false, so the Worluk row shows 0 points along with the
-				// double-score note.
+				// doubleScore is false, so each row shows its plain points; the Worluk row adds
+				// the double-score note.
 				string v = MobileObject.Score(mobs[i], false) + "  POINTS";
 				if (mobs[i].Type == MobileObjectType.WORLUK)
 					v += "\n\nDOUBLE SCORE";

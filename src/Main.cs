@@ -4,6 +4,7 @@ using SdlDotNet.Core;
 using SdlDotNet.Input;
 using System;
 using System.Drawing;
+using STATE = WOWReborn.ProgramState.STATE;
 
 namespace WOWReborn 
 {

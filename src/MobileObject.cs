@@ -10,7 +10,7 @@ namespace WOWReborn
 	/// Base for every moving thing: monsters, both warriors and bullets. Each owns one sprite, a
 	/// 12x12 radar swatch and at most one live bullet.
 	/// </summary>
-	class MobileObject : IDisposable
+	partial class MobileObject : IDisposable
 	{
 		#region Variable Declarations
 		private AnimatedSprite mobSprite = new AnimatedSprite();

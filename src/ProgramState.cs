@@ -9,7 +9,7 @@ namespace WOWReborn
 	/// One screen of the program. MainClass calls Tick every frame and watches State to pick the
 	/// next screen.
 	/// </summary>
-	abstract class ProgramState : IDisposable
+	abstract partial class ProgramState : IDisposable
 	{
 		#region Variable Declarations
 		private STATE state;

@@ -6,6 +6,7 @@ using SdlDotNet.Graphics;
 using SdlDotNet.Graphics.Sprites;
 using SdlDotNet.Input;
 using System.Drawing;
+using Font = SdlDotNet.Graphics.Font;
 using System.IO;
 
 namespace WOWReborn

@@ -26,8 +26,8 @@ namespace WOWReborn
 			get { return theme; }
 			set { 
 				theme = value; 
-				Settings.Default.Theme = value;
-				Settings.Default.Save();
+				Properties.Settings.Default.Theme = value;
+				Properties.Settings.Default.Save();
 				// ImagePath must be updated before LoadColorConfig, which reads the config file
 				// through it.
 				imagePath = Path.Combine("images", value);
@@ -43,8 +43,8 @@ namespace WOWReborn
 			get { return lives; }
 			set { 
 				lives = value; 
-				Settings.Default.Lives = value;
-				Settings.Default.Save();
+				Properties.Settings.Default.Lives = value;
+				Properties.Settings.Default.Save();
 			}
 		}
 		
@@ -52,8 +52,8 @@ namespace WOWReborn
 			get { return player; }
 			set { 
 				player = value;
-				Settings.Default.Player = value;
-				Settings.Default.Save();
+				Properties.Settings.Default.Player = value;
+				Properties.Settings.Default.Save();
 			}
 		}
 		
@@ -61,8 +61,8 @@ namespace WOWReborn
 			get { return playMusic; }
 			set { 
 				playMusic = value;
-				Settings.Default.PlayMusic = value;
-				Settings.Default.Save();
+				Properties.Settings.Default.PlayMusic = value;
+				Properties.Settings.Default.Save();
 			}
 		}
 		
@@ -70,8 +70,8 @@ namespace WOWReborn
 			get { return playSound; }
 			set { 
 				playSound = value;
-				Settings.Default.PlaySound = value;
-				Settings.Default.Save();
+				Properties.Settings.Default.PlaySound = value;
+				Properties.Settings.Default.Save();
 			}
 		}
 		
@@ -92,11 +92,11 @@ namespace WOWReborn
 			// Each setter saves to Settings.Default, so the constructor writes every loaded value
 			// straight back. Theme is set first so ImagePath and the theme colours are ready
 			// before anything reads them.
-			Theme = Settings.Default.Theme;
-			Lives = Settings.Default.Lives;
-			Player = Settings.Default.Player;
-			PlaySound = Settings.Default.PlaySound;
-			PlayMusic = Settings.Default.PlayMusic;
+			Theme = Properties.Settings.Default.Theme;
+			Lives = Properties.Settings.Default.Lives;
+			Player = Properties.Settings.Default.Player;
+			PlaySound = Properties.Settings.Default.PlaySound;
+			PlayMusic = Properties.Settings.Default.PlayMusic;
 		}
 
 		/// <summary>
