@@ -109,28 +109,22 @@ namespace SdlDotNet.Audio
     public static class MusicPlayer
     {
         internal static Music Current;
-        private static volatile bool finished;
-        // Kept here so that the collector leaves the delegate that SDL_mixer calls.
-        private static readonly SdlMixer.MusicFinishedDelegate onFinished = () => finished = true;
+        private static bool enabled;
 
         /// <summary>
-        /// SDL_mixer calls back on its audio thread, where it must not be called itself; so the
-        /// queued track is started by Events.Run.
+        /// From now on, Events.Run starts a track's QueuedMusic when the track has ended. It
+        /// looks each frame rather than have SDL_mixer call back from its audio thread.
         /// </summary>
         public static void EnableMusicFinishedCallback()
         {
-            SdlMixer.Mix_HookMusicFinished(onFinished);
+            enabled = true;
         }
 
         internal static void PlayQueued()
         {
-            if (finished)
+            if (enabled && Current != null && Current.QueuedMusic != null && SdlMixer.Mix_PlayingMusic() == 0)
             {
-                finished = false;
-                if (Current != null && Current.QueuedMusic != null)
-                {
-                    Current.QueuedMusic.Play();
-                }
+                Current.QueuedMusic.Play();
             }
         }
     }
