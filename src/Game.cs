@@ -234,11 +234,9 @@ namespace WOWReborn
 
             List<string> filesnew = new List<string>();
             filesnew.AddRange(files);
-            // filesnew drops the current map, but the pick below still indexes files, so the same
-            // map can come up again.
             filesnew.Remove(lvl.Filename);
-            int randomzahl = GlobalRandom.Get.Next(files.Length);
-            lvl.Load(files[randomzahl], false);
+            int randomzahl = GlobalRandom.Get.Next(filesnew.Count);
+            lvl.Load(filesnew[randomzahl], false);
             if (doubleScoreDungeon)
             {
                 hud.LevelText = hud.LevelText + " DS";

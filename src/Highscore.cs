@@ -57,7 +57,7 @@ namespace WOWReborn
             this.wizard = new MobileObject(MobileObjectType.WIZARD);
             this.wizard.X = 130;
             this.wizard.Y = 60;
-            this.background = new Surface(@"images\highscore.png");
+            this.background = new Surface("images/highscore.png");
 
             Events.KeyboardDown += new EventHandler<KeyboardEventArgs>(KeyDown);
         }

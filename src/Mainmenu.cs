@@ -48,6 +48,11 @@ namespace WOWReborn
 			{
 				selection = 4;
 			}
+			// The level editor has no item; E opens it.
+			if (e.Key == Key.E)
+			{
+				State = STATE.EDITOR;
+			}
 			if (e.Key == Key.UpArrow)
 			{
 				selection--;

@@ -65,11 +65,10 @@ namespace WOWReborn
             textCollectionValues.Add(spritePlayer);
             textCollectionValues.Add(spriteMusic);
             textCollectionValues.Add(spriteSound);
-            // Each subdirectory of images is offered as a theme. The name is taken after the first
-            // backslash, so this relies on Windows-style paths such as "images\classic".
+            // Each subdirectory of images is offered as a theme, under the folder's own name.
             foreach (string dir in Directory.GetDirectories("images"))
             {
-                this.themes.Add(dir.Split('\\')[1]);
+                this.themes.Add(Path.GetFileName(dir));
             }
             // If the stored theme matches no directory, themeSelection stays 0 and the first
             // directory is used on the first Left/Right press.
