@@ -16,23 +16,21 @@ namespace SdlDotNet.Graphics
     public class Surface : IDisposable
     {
         internal IntPtr Handle;
-        private readonly bool isScreen;
         private Color transparentColor;
         private bool transparent;
 
-        internal Surface(IntPtr handle, bool isScreen)
+        internal Surface(IntPtr handle)
         {
             Handle = handle;
-            this.isScreen = isScreen;
         }
 
         public Surface(int width, int height)
-            : this(Video.Check(Sdl.SDL_CreateRGBSurface(Sdl.SDL_SWSURFACE, width, height, 32, 0x00FF0000, 0x0000FF00, 0x000000FF, 0)), false)
+            : this(Video.Check(Sdl.SDL_CreateRGBSurface(Sdl.SDL_SWSURFACE, width, height, 32, 0x00FF0000, 0x0000FF00, 0x000000FF, 0)))
         {
         }
 
         public Surface(string file)
-            : this(Video.Check(SdlImage.IMG_Load(file)), false)
+            : this(Video.Check(SdlImage.IMG_Load(file)))
         {
             // Converted once here, so that every loaded picture has this class's layout.
             IntPtr loaded = Handle;
@@ -231,9 +229,12 @@ namespace SdlDotNet.Graphics
             Sdl.SDL_Flip(Handle);
         }
 
+        /// <summary>
+        /// SDL itself keeps the screen's surface.
+        /// </summary>
         public void Dispose()
         {
-            if (Handle != IntPtr.Zero && !isScreen)
+            if (Handle != IntPtr.Zero)
             {
                 Sdl.SDL_FreeSurface(Handle);
             }

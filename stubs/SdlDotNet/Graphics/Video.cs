@@ -11,7 +11,7 @@ namespace SdlDotNet.Graphics
         public static Surface SetVideoMode(int width, int height)
         {
             Sdl.SDL_InitSubSystem(Sdl.SDL_INIT_VIDEO);
-            screen = new Surface(Check(Sdl.SDL_SetVideoMode(width, height, 32, Sdl.SDL_SWSURFACE)), true);
+            screen = new Surface(Check(Sdl.SDL_SetVideoMode(width, height, 32, Sdl.SDL_SWSURFACE)));
             return screen;
         }
 

@@ -65,7 +65,7 @@ namespace SdlDotNet.Graphics.Sprites
                 }
                 // SDL_ttf draws no surface for an empty text.
                 IntPtr drawn = antiAlias ? SdlTtf.TTF_RenderText_Blended(font.Handle, text, color) : SdlTtf.TTF_RenderText_Solid(font.Handle, text, color);
-                surface = drawn == IntPtr.Zero ? null : new Surface(drawn, false);
+                surface = drawn == IntPtr.Zero ? null : new Surface(drawn);
                 renderedText = text;
             }
             return surface;
