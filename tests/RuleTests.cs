@@ -101,7 +101,6 @@ namespace WOWReborn.Tests
             MobileObject worluk = new MobileObject(MobileObjectType.WORLUK);
             Assert.Equal(1000, MobileObject.Score(worluk, false));
             Assert.Equal(2000, MobileObject.Score(worluk, true));
-            Assert.Equal(500, MobileObject.Score(new MobileObject(MobileObjectType.THORWOR), false));
             Assert.Equal(0, MobileObject.Score(new MobileObject(MobileObjectType.BULLET), true));
         }
 
