@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using Tao.Sdl;
 
 namespace SdlDotNet.Graphics.Sprites
@@ -135,15 +136,17 @@ namespace SdlDotNet.Graphics.Sprites
             }
         }
 
+        private IEnumerable<Surface> AllFrames
+        {
+            get { return Animations.Values.SelectMany(animation => animation.Frames.Frames); }
+        }
+
         private void SetColorKey()
         {
-            foreach (AnimationCollection animation in Animations.Values)
+            foreach (Surface surface in AllFrames)
             {
-                foreach (Surface surface in animation.Frames.Frames)
-                {
-                    surface.TransparentColor = transparentColor;
-                    surface.Transparent = transparent;
-                }
+                surface.TransparentColor = transparentColor;
+                surface.Transparent = transparent;
             }
         }
 
@@ -164,12 +167,9 @@ namespace SdlDotNet.Graphics.Sprites
 
         public void Dispose()
         {
-            foreach (AnimationCollection animation in Animations.Values)
+            foreach (Surface surface in AllFrames)
             {
-                foreach (Surface surface in animation.Frames.Frames)
-                {
-                    surface.Dispose();
-                }
+                surface.Dispose();
             }
         }
     }
