@@ -117,12 +117,12 @@ namespace WOWReborn
 
         /// <summary>
         /// The click is shifted by 56 pixels to the left and 48 up; for example, a click at (200,
-        /// 150) picks cell (2, 1). Each click moves the cell through 0, 1, 2, 3 and back to 0.
+        /// 150) picks cell (3, 2). Each click moves the cell through 0, 1, 2, 3 and back to 0.
         /// </summary>
         public void SwitchFieldAtPos(int x, int y)
         {
-            x = (int)(Math.Floor(x + 56d - 112d) / sizeX);
-            y = (int)(Math.Floor(y + 48d - 96d) / sizeX);
+            x = (int)(Math.Floor((x + 56d - 112d) / sizeX));
+            y = (int)(Math.Floor((y + 48d - 96d) / sizeX));
             // Clicks outside the grid are ignored, which also covers the negative values from
             // clicks left of or above the maze.
             if (x < 0 || x >= 11 || y < 0 || y >= 6)

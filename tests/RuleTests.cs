@@ -75,6 +75,8 @@ namespace WOWReborn.Tests
             }
             level.SwitchFieldAtPos(0, 100);
             level.SwitchFieldAtPos(100, 336);
+            level.SwitchFieldAtPos(56 - 30, 100);
+            level.SwitchFieldAtPos(100, 48 - 30);
             Assert.Equal(new string('0', 66), Saved(level));
         }
 
