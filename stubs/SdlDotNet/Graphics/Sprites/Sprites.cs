@@ -92,9 +92,6 @@ namespace SdlDotNet.Graphics.Sprites
     {
         private int frame;
         private int frameShown = Environment.TickCount;
-        private Color transparentColor;
-        private bool transparent;
-
         public Dictionary<string, AnimationCollection> Animations { get; } = new Dictionary<string, AnimationCollection>();
 
         public string CurrentAnimation { get; set; }
@@ -116,38 +113,34 @@ namespace SdlDotNet.Graphics.Sprites
             set { Position.Y = value; }
         }
 
+        /// <summary>
+        /// Each frame keeps its own colour key; these set it on every frame added so far.
+        /// </summary>
         public Color TransparentColor
         {
-            get { return transparentColor; }
             set
             {
-                transparentColor = value;
-                SetColorKey();
+                foreach (Surface surface in AllFrames)
+                {
+                    surface.TransparentColor = value;
+                }
             }
         }
 
         public bool Transparent
         {
-            get { return transparent; }
             set
             {
-                transparent = value;
-                SetColorKey();
+                foreach (Surface surface in AllFrames)
+                {
+                    surface.Transparent = value;
+                }
             }
         }
 
         private IEnumerable<Surface> AllFrames
         {
             get { return Animations.Values.SelectMany(animation => animation.Frames.Frames); }
-        }
-
-        private void SetColorKey()
-        {
-            foreach (Surface surface in AllFrames)
-            {
-                surface.TransparentColor = transparentColor;
-                surface.Transparent = transparent;
-            }
         }
 
         internal override Surface Render()
