@@ -520,8 +520,12 @@ namespace WOWReborn
                 // Collision
                 TickCollision();
 
-                // Check death
-                TickCheckDeath();
+                // Check death, unless the collisions above ended the game; a Wizard that took the
+                // last life would otherwise load the next map over GAME OVER.
+                if (overlayActive == OverlayStatus.NONE)
+                {
+                    TickCheckDeath();
+                }
             }
 
             // Blitting

@@ -110,6 +110,42 @@ namespace WOWReborn.Tests
         }
 
         [Fact]
+        public void GameOver_TheLastLifeEntersTheScoreAndReturnShowsTheHighScores()
+        {
+            SettingsGlobal.Get.Lives = 3;
+            SettingsGlobal.Get.Player = 1;
+            SettingsGlobal.Get.PlayMusic = false;
+            SettingsGlobal.Get.PlaySound = false;
+            Properties.Settings.Default.Score = new System.Collections.Specialized.StringCollection();
+            Properties.Settings.Default.Score.AddRange(Enumerable.Repeat("0", 15).ToArray());
+            Game game = new Game();
+            Hud hud = null;
+            Player player = null;
+            // A Wizard takes the last life and vanishes with it; no next map may come over GAME OVER.
+            MobileObject wizard = new MobileObject(MobileObjectType.WIZARD);
+            Assert.Equal(STATE.HIGHSCORE, Screen(game,
+                () => !Field<bool>(game, "loading"),
+                () =>
+                {
+                    hud = Field<Hud>(game, "hud");
+                    hud.Lives1 = 1;
+                    hud.ScorePlayer1 = 1234;
+                    player = Field<Player>(game, "player1");
+                    player.Y = 288;
+                    Field<MobileObject[]>(game, "enemies")[0] = wizard;
+                    return Press(Key.Return)();
+                },
+                () =>
+                {
+                    wizard.X = player.X;
+                    wizard.Y = player.Y;
+                    return hud.Lives1 == 0;
+                },
+                Press(Key.Return)));
+            Assert.Equal("1234", Properties.Settings.Default.Score[0]);
+        }
+
+        [Fact]
         public void HighScores_ShowTheKeptScoresAndEscapeGoesBack()
         {
             Properties.Settings.Default.Score = new System.Collections.Specialized.StringCollection();
