@@ -60,17 +60,18 @@ namespace WOWReborn
 
             try
             {
-                BinaryReader reader = new BinaryReader(File.Open(level, FileMode.Open));
-                for (int j = 0; j < 6; j++)
+                using (BinaryReader reader = new BinaryReader(File.Open(level, FileMode.Open)))
                 {
-                    for (int i = 0; i < 11; i++)
+                    for (int j = 0; j < 6; j++)
                     {
-                        // Subtracting 48 turns the ASCII digit into its value, so '0' to '3'
-                        // become 0 to 3.
-                        field[i, j] = reader.ReadByte() - 48;
+                        for (int i = 0; i < 11; i++)
+                        {
+                            // Subtracting 48 turns the ASCII digit into its value, so '0' to '3'
+                            // become 0 to 3.
+                            field[i, j] = reader.ReadByte() - 48;
+                        }
                     }
                 }
-                reader.Close();
                 // Brushes are rebuilt from the global settings before Render so that the new level
                 // is drawn in the configured colours.
                 brBorder = new SolidBrush(SettingsGlobal.Get.ColorBorder);
@@ -378,7 +379,11 @@ namespace WOWReborn
             brush2.Dispose();
             brush.Dispose();
             // The Surface is made from the bitmap before the bitmap is disposed, so the bitmap
-            // must not be disposed before this point.
+            // must not be disposed before this point. The last render's Surface is freed first.
+            if (levelSurface != null)
+            {
+                levelSurface.Dispose();
+            }
             levelSurface = new Surface(bm);
             bm.Dispose();
         }

@@ -122,6 +122,8 @@ namespace WOWReborn
 			walkDownSC.Add(surface, new Size(48, 48), 2);
 			SurfaceCollection walkLeftSC = new SurfaceCollection();
 			walkLeftSC.Add(surface, new Size(48, 48), 3);
+			// The frames are copies, so the sheet itself is freed here.
+			surface.Dispose();
 
 			AnimationCollection walkUpAC = new AnimationCollection();
 			walkUpAC.Add(walkUpSC, 200.0);
