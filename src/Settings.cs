@@ -70,8 +70,8 @@ namespace WOWReborn
             {
                 this.themes.Add(Path.GetFileName(dir));
             }
-            // If the stored theme matches no directory, themeSelection stays 0 and the first
-            // directory is used on the first Left/Right press.
+            // If the stored theme matches no directory, themeSelection stays 0 and the theme
+            // changes only on the first Left/Right press, counting from the first directory.
             for (int i = 0; i < this.themes.Count; i++)
             {
                 if (SettingsGlobal.Get.Theme == themes[i])
@@ -112,8 +112,8 @@ namespace WOWReborn
                 selection = 5;
             }
 
-            // Each row also refreshes its sprite when other keys are pressed, which is harmless
-            // because the value is unchanged.
+            // Each row but Style also refreshes its sprite when other keys are pressed, which is
+            // harmless because the value is unchanged.
             if (selection == 0)
             {
                 if (e.Key == Key.LeftArrow)
@@ -156,8 +156,11 @@ namespace WOWReborn
                 {
                     themeSelection = 0;
                 }
-                spriteTheme.Text = themes[themeSelection];
-                SettingsGlobal.Get.Theme = themes[themeSelection];
+                if (e.Key == Key.LeftArrow || e.Key == Key.RightArrow)
+                {
+                    spriteTheme.Text = themes[themeSelection];
+                    SettingsGlobal.Get.Theme = themes[themeSelection];
+                }
             }
             if (selection == 2)
             {
