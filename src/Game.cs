@@ -563,8 +563,8 @@ namespace WOWReborn
                         Video.Screen.Blit(enemies[i].Bullet.MobSurface, new Point(enemies[i].Bullet.X, enemies[i].Bullet.Y));
                     }
                     // Radar
-                    int radar_x = (int)((enemies[i].X - 56) / 48) * 12 + 254;
-                    int radar_y = (int)((enemies[i].Y - 48) / 48) * 12 + 358;
+                    int radar_x = ((enemies[i].X - 56) / 48) * 12 + 254;
+                    int radar_y = ((enemies[i].Y - 48) / 48) * 12 + 358;
                     Video.Screen.Blit(enemies[i].RadarSurface, new Point(radar_x, radar_y));
                 }
             }

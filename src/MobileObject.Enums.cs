@@ -27,9 +27,8 @@ namespace WOWReborn
 	{		
 		public int CheckDir {
 			get {
-				// Directions 1 and 2 (UP and DOWN in MobileObjectDir) map to FORWARD, and every
-				// other value maps to BACKWARD.
-				if ((int)Direction == 1 || (int)Direction == 2)
+				// UP and DOWN map to FORWARD, and every other direction maps to BACKWARD.
+				if (Direction == MobileObjectDir.UP || Direction == MobileObjectDir.DOWN)
 					return (int)MobileObjectDir.FORWARD;
 				else
 					return (int)MobileObjectDir.BACKWARD;
