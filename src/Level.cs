@@ -94,17 +94,17 @@ namespace WOWReborn
         {
             try
             {
-                BinaryWriter reader = new BinaryWriter(File.Open(level, FileMode.Create));
+                BinaryWriter writer = new BinaryWriter(File.Open(level, FileMode.Create));
                 for (int j = 0; j < 6; j++)
                 {
                     for (int i = 0; i < 11; i++)
                     {
-                        // Adding sizeY, which is 48, turns the value back into its ASCII digit,
-                        // the reverse of Load, so this stays correct only while sizeY is 48.
-                        reader.Write(Convert.ToByte(field[i, j] + sizeY));
+                        // Adding 48 turns the value back into its ASCII digit, the reverse of
+                        // Load.
+                        writer.Write(Convert.ToByte(field[i, j] + 48));
                     }
                 }
-                reader.Close();
+                writer.Close();
             }
             catch (Exception exp)
             {
@@ -123,7 +123,7 @@ namespace WOWReborn
         public void SwitchFieldAtPos(int x, int y)
         {
             x = (int)(Math.Floor((x + 56d - 112d) / sizeX));
-            y = (int)(Math.Floor((y + 48d - 96d) / sizeX));
+            y = (int)(Math.Floor((y + 48d - 96d) / sizeY));
             // Clicks outside the grid are ignored, which also covers the negative values from
             // clicks left of or above the maze.
             if (x < 0 || x >= 11 || y < 0 || y >= 6)
@@ -225,7 +225,7 @@ namespace WOWReborn
                 return false;
             }
 
-            bool test1basel = true;
+            bool touchesBottomWall = true;
             
             if (field[fieldIndexX, fieldIndexY] == 1 || field[fieldIndexX, fieldIndexY] == 3)
             {
@@ -234,15 +234,15 @@ namespace WOWReborn
                 int fieldYval = 96 + fieldIndexY * sizeY;
                 if (x + sizeX - collisionBorder < fieldXval || x + collisionBorder > fieldXval + sizeX)
                 {
-                    test1basel = false;
+                    touchesBottomWall = false;
                 }
                 if (y + sizeY - collisionBorder < fieldYval || y + collisionBorder > fieldYval)
                 {
-                    test1basel = false;
+                    touchesBottomWall = false;
                 }
             }
 
-            bool test2basel = true;
+            bool touchesRightWall = true;
             
             if (field[fieldIndexX, fieldIndexY] == 2 || field[fieldIndexX, fieldIndexY] == 3)
             {
@@ -251,24 +251,24 @@ namespace WOWReborn
                 int fieldYval = 48 + fieldIndexY * sizeY;
                 if (x + sizeX - collisionBorder < fieldXval || x + collisionBorder > fieldXval)
                 {
-                    test2basel = false;
+                    touchesRightWall = false;
                 }
                 if (y + sizeY - collisionBorder < fieldYval || y + collisionBorder > fieldYval + sizeY)
                 {
-                    test2basel = false;
+                    touchesRightWall = false;
                 }
             }
 
             // A cell with both walls collides when the sprite touches exactly one of them.
             if (field[fieldIndexX, fieldIndexY] == 3)
             {
-                if (test2basel && !test1basel || !test2basel && test1basel != false)
+                if (touchesRightWall && !touchesBottomWall || !touchesRightWall && touchesBottomWall)
                 {
                     return true;
                 }
             }
             
-            if (!test1basel || !test2basel)
+            if (!touchesBottomWall || !touchesRightWall)
             {
                 return false;
             }
