@@ -235,8 +235,7 @@ namespace WOWReborn
             List<string> filesnew = new List<string>();
             filesnew.AddRange(files);
             filesnew.Remove(lvl.Filename);
-            int randomzahl = GlobalRandom.Get.Next(filesnew.Count);
-            lvl.Load(filesnew[randomzahl], false);
+            lvl.Load(filesnew[GlobalRandom.Get.Next(filesnew.Count)], false);
             if (doubleScoreDungeon)
             {
                 hud.LevelText = hud.LevelText + " DS";

@@ -80,8 +80,7 @@ namespace WOWReborn
 				makeScreenshot = false;
 				// The screenshot is taken after Update so it shows the finished frame; the file
 				// time in the name keeps files unique.
-				Image img = screen.Bitmap;
-				img.Save("screenshot_" + DateTime.Now.ToFileTime() + ".png", System.Drawing.Imaging.ImageFormat.Png);
+				screen.Bitmap.Save("screenshot_" + DateTime.Now.ToFileTime() + ".png", System.Drawing.Imaging.ImageFormat.Png);
 			}
 		}
 
